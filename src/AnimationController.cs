@@ -80,6 +80,13 @@ public class AnimationController : MonoBehaviour {
 	}
 
 	/// <summary>
+	/// Called as the walk-through clip's first event, so the flashes run while it plays.
+	/// </summary>
+	public void StartWalkThrough(){
+		animateWalkThrough = true;
+	}
+
+	/// <summary>
 	/// Ends the intro. Rotation tracking comes on but position tracking stays off, and the recenter
 	/// makes the thumbnail wall face the viewer.
 	/// </summary>
