@@ -32,6 +32,7 @@ public class PlayerControl : MonoBehaviour {
 		// Check if vedio is end.
 		if(vrPlayerController.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.END){
 			spriteHover = Resources.Load<Sprite>("Sprites/Play_Hover");
+			spriteState.highlightedSprite = spriteHover;
 			PlayButton.GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>("Sprites/Play");
 			PlayButton.spriteState = spriteState;
 		}
@@ -47,6 +48,7 @@ public class PlayerControl : MonoBehaviour {
 		//	Check if vedio is paused.
 		else if(vrPlayerController.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED){
 			spriteHover = Resources.Load<Sprite>("Sprites/Play_Hover");
+			spriteState.highlightedSprite = spriteHover;
 			PlayButton.GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>("Sprites/Play");
 			PlayButton.spriteState = spriteState;
 		}
