@@ -128,7 +128,7 @@ public static class Program {
 		string[] words = line.Trim().Split(' ', 2);
 		string arg = words.Length > 1 ? words[1].Trim() : "";
 		ButtonSystem thumbnail = GameObject.FindObjectsOfType<ButtonSystem>()
-			.FirstOrDefault(b => b.GetComponent<Button>().interactable && b.GetComponent<Button>().image.sprite.name == arg);
+			.FirstOrDefault(b => b.GetComponent<Button>().image.sprite.name == arg);
 		bool screenSeen = gaze.enabled && videoPlane.activeInHierarchy && videoPlane.GetComponent<BoxCollider>().enabled && raycaster.enabled;
 		float seconds;
 		Action action = null;
@@ -139,8 +139,8 @@ public static class Program {
 			case "back": if (termsDetails.activeInHierarchy) action = terms.Close_TnC_Details; break;
 			case "cancel": if (exitWindow.activeInHierarchy) action = exitWindow.GetComponent<HandleExit>().CancleExit; break;
 			case "quit": if (exitWindow.activeInHierarchy) action = exitWindow.GetComponent<HandleExit>().ExitApp; break;
-			case "gaze": if (gaze.enabled && thumbnail != null) action = thumbnail.GazeAt; break;
-			case "click": if (gaze.enabled && thumbnail != null) action = thumbnail.TestClicl; break;
+			case "gaze": if (thumbnail != null) action = Gazed(thumbnail.GetComponent<Button>(), thumbnail.GazeAt); break;
+			case "click": if (thumbnail != null) action = Gazed(thumbnail.GetComponent<Button>(), thumbnail.TestClicl); break;
 			case "play": action = Gazed(playButton, playerControl.PlayPause); break;
 			case "stop": action = Gazed(stopButton, playerControl.Stop); break;
 			case "replay": action = Gazed(replayButton, playerControl.Replay); break;
