@@ -17,7 +17,7 @@ public class ScreenEvents : MonoBehaviour {
 
 	private AudioSource[] audioSources;
 	private AudioSource BGMusic;
-	private AudioSource braraNor;
+	private AudioSource narrator;
 	private AudioSource crowd;
 
 	public GameObject BGAudioController;
@@ -39,7 +39,7 @@ public class ScreenEvents : MonoBehaviour {
 		audioSources = gameObject.GetComponents<AudioSource>();
 		// Needs at least two AudioSources on this object. Their component order decides which one
 		// is which.
-		braraNor = audioSources[0];
+		narrator = audioSources[0];
 		crowd = audioSources[1];
 		BGMusic = BGAudioController.GetComponent<AudioSource>();
 		BGMusic.volume = 0.05f;
@@ -98,7 +98,7 @@ public class ScreenEvents : MonoBehaviour {
 	void PlayBGSound(){
 		// Starts the music only when it and both other sources are silent, so it never overlaps
 		// them or restarts mid-loop.
-		if(BGMusic.isPlaying == false && braraNor.isPlaying == false &&  crowd.isPlaying == false){
+		if(BGMusic.isPlaying == false && narrator.isPlaying == false &&  crowd.isPlaying == false){
 			BGMusic.Play();
 		}
 	}

@@ -7,7 +7,7 @@ public class TermsAndConditions : MonoBehaviour {
 	private GameObject TermsConditionsWindow, TermsAndConditionsDetails;
 	private Animator MainAnimator;
 	private AudioSource[] audioSources;
-	private AudioSource BGMusic,braraNor,crowd;
+	private AudioSource BGMusic,narrator,crowd;
 
 	// Use this for initialization
 	void Awake () {
@@ -17,7 +17,7 @@ public class TermsAndConditions : MonoBehaviour {
 		// The first two AudioSource components on VideoPlane are taken as commentary then crowd,
 		// so their order on that object decides which is which; fewer than two throws here.
 		audioSources = GameObject.Find ("VideoPlane").GetComponents<AudioSource> ();
-		braraNor = audioSources [0];
+		narrator = audioSources [0];
 		crowd = audioSources [1];
 		BGMusic = GameObject.Find ("BGSound").GetComponent<AudioSource>();
 		// Gaze input stays off until acceptance so the prompt is answered by normal pointer input;
@@ -71,11 +71,11 @@ public class TermsAndConditions : MonoBehaviour {
 		GameObject.Find ("EventSystem").GetComponent<GazeInputModule> ().enabled = true;
 		GameObject.Find ("CardboardMain").GetComponent<Cardboard> ().VRModeEnabled = true;
 		MainAnimator.SetBool ("DoCamAnim", true);
-		braraNor.enabled = true;
+		narrator.enabled = true;
 		crowd.enabled = true;
 		// Music stops before commentary and crowd start so they never overlap.
 		BGMusic.Stop ();
-		braraNor.Play ();
+		narrator.Play ();
 		crowd.Play ();
 	}
 }
