@@ -16,7 +16,7 @@ public class AnimationController : MonoBehaviour {
 
 	private GameObject[] Flashes;
 
-	private CreateThumbnails TbumbnailScript;
+	private CreateThumbnails ThumbnailScript;
 
 	public float FlashTime = 0.1f;
 	private bool animateFlash = true;
