@@ -68,8 +68,7 @@ public class AnimationController : MonoBehaviour {
 		if (animateFlash && animateWalkThrough && Flashes.Length > 0) {
 			// isFlashing keeps it to one flash at a time until the coroutine clears it.
 			if(!isFlashing){
-				GameObject currentFlash;
-				currentFlash = Flashes[Random.Range(0, Flashes.Length)];
+				GameObject currentFlash = Flashes[Random.Range(0, Flashes.Length)];
 				if(currentFlash != null){
 					currentFlash.GetComponent<Animator>().enabled = true;
 					StartCoroutine(Coroutine(FlashTime, currentFlash));
