@@ -71,7 +71,7 @@ public class AnimationController : MonoBehaviour {
 				GameObject currentFlash = Flashes[Random.Range(0, Flashes.Length)];
 				if(currentFlash != null){
 					currentFlash.GetComponent<Animator>().enabled = true;
-					StartCoroutine(Coroutine(FlashTime, currentFlash));
+					StartCoroutine(ShowFlash(FlashTime, currentFlash));
 				}
 			}
 		}
@@ -121,7 +121,7 @@ public class AnimationController : MonoBehaviour {
 	/// A zero or negative waitTime does nothing, so the Animator enabled in Update stays on and
 	/// isFlashing is never set.
 	/// </summary>
-	IEnumerator Coroutine(float waitTime, GameObject Flash) {
+	IEnumerator ShowFlash(float waitTime, GameObject Flash) {
 		if(waitTime > 0){
 			isFlashing = true;
 			Flash.GetComponent<SpriteRenderer>().enabled = true;
