@@ -10,7 +10,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Each test launches the program as a user would, with no stored prefs, and types its commands.
-public class JobTests {
+public class ProgramTests {
 
 	static void Launch (params string[] commands) {
 		File.Delete("PlayerPrefs.txt");
